@@ -72,5 +72,42 @@ namespace CaptureIt.Tests
 			Assert.IsFalse(CaptureItLib.SaveThumbnailFromURL(this.m_Owner, tmpurl, tmpfile, new Size(800, 600), new Size(0, 60), false, ImageFormat.Png));
 			Assert.IsFalse(File.Exists(tmpfile));
 		}
+
+		[Test]
+		public void DirBrowserGivesThePickedFolderAndNothingAfterCancel()
+		{
+			DirBrowser tmpbrowser = new DirBrowser(this.m_Folder);
+			string tmptitle = null;
+			DialogResult tmpanswer = DialogResult.Cancel;
+			EventHandler tmpclick = delegate
+			{
+				foreach(Form tmpform in Application.OpenForms)
+				{
+					if(tmpform.Modal == false)
+						continue;
+					tmptitle = tmpform.Text;
+					foreach(Control tmpcontrol in tmpform.Controls)
+					{
+						// The first folder under My Computer is the root of the file system.
+						if(tmpcontrol is TreeView)
+							((TreeView)tmpcontrol).SelectedNode = ((TreeView)tmpcontrol).Nodes[0].Nodes[0];
+					}
+					foreach(Control tmpcontrol in tmpform.Controls)
+						if(tmpcontrol.Text == tmpanswer.ToString())
+							((Button)tmpcontrol).PerformClick();
+					return;
+				}
+			};
+
+			Driver.After(300, tmpclick);
+			Assert.AreEqual(DialogResult.Cancel, tmpbrowser.ShowDialog(this.m_Owner));
+			Assert.AreEqual("", tmpbrowser.ReturnPath);
+			Assert.IsNotNull(tmptitle, "no dialog showed");
+
+			tmpanswer = DialogResult.OK;
+			Driver.After(300, tmpclick);
+			Assert.AreEqual(DialogResult.OK, tmpbrowser.ShowDialog());
+			Assert.AreEqual("/", tmpbrowser.ReturnPath);
+		}
 	}
 }
