@@ -603,6 +603,7 @@ namespace CaptureIt
 			this.btnThumbSize.TabIndex = 8;
 			this.btnThumbSize.Text = "Default";
 			this.ttpToolTip.SetToolTip(this.btnThumbSize, "Sets the default webpage size");
+			this.btnThumbSize.Click += new System.EventHandler(this.btnThumbSize_Click);
 			// 
 			// txtThumbWidth
 			// 
@@ -955,6 +956,12 @@ namespace CaptureIt
 		{
 			txtWebWidth.Text = "800";
 			txtWebHeight.Text = "600";
+		}
+
+		private void btnThumbSize_Click(object sender, System.EventArgs e)
+		{
+			txtThumbWidth.Text = "80";
+			txtThumbHeight.Text = "60";
 		}
 
 		private void txtWebSize_Leave(object sender, System.EventArgs e)

@@ -215,6 +215,19 @@ namespace CaptureIt.Tests
 		}
 
 		[Test]
+		public void ThumbnailSizeDefaultPutsBackEightyBySixty()
+		{
+			((TabControl)this.m_Driver["tabMain"]).SelectedIndex = 1;
+			((CheckBox)this.m_Driver["chkThumbnails"]).Checked = true;
+			this.m_Driver["txtThumbWidth"].Text = "200";
+			this.m_Driver["txtThumbHeight"].Text = "150";
+			((Button)this.m_Driver["btnThumbSize"]).PerformClick();
+
+			Assert.AreEqual("80", this.m_Driver["txtThumbWidth"].Text);
+			Assert.AreEqual("60", this.m_Driver["txtThumbHeight"].Text);
+		}
+
+		[Test]
 		public void PathsAreMadeFullAndTheSubFolderHasADefault()
 		{
 			Control tmpsave = this.m_Driver["txtSavePath"];
