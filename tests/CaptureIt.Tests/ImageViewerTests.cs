@@ -99,6 +99,8 @@ namespace CaptureIt.Tests
 			Assert.AreEqual(400 - 103, tmpv.Maximum - tmpv.LargeChange + 1);
 			Assert.AreEqual(new Point(0, 0), this.Picture.Location);
 			Assert.AreSame(this.Field("m_HandCursor"), this.Picture.Cursor);
+			Assert.Less(this.m_Viewer.Controls[0].Controls.GetChildIndex(tmpv),
+				this.m_Viewer.Controls[0].Controls.GetChildIndex(this.Picture), "the bars are under the picture");
 
 			this.m_Viewer.StartPos = ContentAlignment.BottomRight;
 			Assert.AreEqual(new Point(183 - 500, 103 - 400), this.Picture.Location);

@@ -29,8 +29,9 @@ namespace Taltarix.Win32
 			this.m_ClientSize = new Size(tmproom.Width - (this.m_VScrollBar ? this.vsbScroll.Width : 0),
 				tmproom.Height - (this.m_HScrollBar ? this.hsbScroll.Height : 0));
 
-			// The bars lie along the edges of the client area, and the corner panel fills the
-			// square between them.
+			// The bars lie along the edges of the client area, over the picture, and the corner
+			// panel fills the square between them.
+			this.picImage.SendToBack();
 			this.hsbScroll.SetBounds(0, this.m_ClientSize.Height, this.m_ClientSize.Width, this.hsbScroll.Height);
 			this.vsbScroll.SetBounds(this.m_ClientSize.Width, 0, this.vsbScroll.Width, this.m_ClientSize.Height);
 			this.panScroll.SetBounds(this.m_ClientSize.Width, this.m_ClientSize.Height, this.vsbScroll.Width, this.hsbScroll.Height);
