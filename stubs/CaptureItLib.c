@@ -14,6 +14,7 @@
 #include <dlfcn.h>
 #include <fcntl.h>
 #include <signal.h>
+#include <spawn.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -24,6 +25,8 @@
 
 /* The error that the renderer gives for a location that could not be found. */
 #define ERROR_NOT_FOUND 0x800C0005u
+
+extern char **environ;
 
 typedef struct { int32_t Width; int32_t Height; } SIZE;
 
@@ -92,11 +95,39 @@ int32_t DeleteObject(void *handle)
 	return dispose(handle) == 0;
 }
 
+/* Starts wkhtmltoimage with Qt's offscreen platform and no output, by posix_spawn rather than
+ * fork, as the program has threads of its own. */
+static pid_t Spawn(char **argv)
+{
+	size_t count = 0, i, n = 0;
+	pid_t pid = 0;
+	char **env;
+	posix_spawn_file_actions_t actions;
+
+	while (environ[count] != NULL)
+		count++;
+	if ((env = calloc(count + 2, sizeof(char *))) == NULL)
+		return 0;
+	for (i = 0; i < count; i++)
+		if (strncmp(environ[i], "QT_QPA_PLATFORM=", 16) != 0)
+			env[n++] = environ[i];
+	env[n] = "QT_QPA_PLATFORM=offscreen";
+	posix_spawn_file_actions_init(&actions);
+	posix_spawn_file_actions_addopen(&actions, 1, "/dev/null", O_WRONLY, 0);
+	posix_spawn_file_actions_addopen(&actions, 2, "/dev/null", O_WRONLY, 0);
+	if (posix_spawnp(&pid, argv[0], &actions, NULL, argv, env) != 0)
+		pid = 0;
+	posix_spawn_file_actions_destroy(&actions);
+	free(env);
+	return pid;
+}
+
 void *CreateImageFromURL(void *owner, const char *url, SIZE size, int32_t autoAdjust)
 {
 	char path[] = "/tmp/CaptureItXXXXXX.png";
 	char width[16], height[16];
 	int fd, status = 0;
+	size_t i;
 	pid_t pid;
 
 	(void)owner;
@@ -107,22 +138,12 @@ void *CreateImageFromURL(void *owner, const char *url, SIZE size, int32_t autoAd
 	snprintf(width, sizeof(width), "%d", size.Width);
 	snprintf(height, sizeof(height), "%d", size.Height);
 
-	pid = fork();
-	if (pid == 0) {
-		int null = open("/dev/null", O_RDWR);
-		dup2(null, 1);
-		dup2(null, 2);
-		setenv("QT_QPA_PLATFORM", "offscreen", 1);
-		if (autoAdjust)
-			/* The page's own size: smart width, from the given width up, and the full height. */
-			execlp("wkhtmltoimage", "wkhtmltoimage", "-q", "-f", "png", "--width", width,
-				url, path, (char *)NULL);
-		else
-			execlp("wkhtmltoimage", "wkhtmltoimage", "-q", "-f", "png", "--width", width,
-				"--height", height, "--disable-smart-width", url, path, (char *)NULL);
-		_exit(127);
-	}
-	if (pid < 0) {
+	/* The page's own size: smart width, from the given width up, and the full height. */
+	char *adjust[] = { "wkhtmltoimage", "-q", "-f", "png", "--width", width, (char *)url, path, NULL };
+	char *strict[] = { "wkhtmltoimage", "-q", "-f", "png", "--width", width, "--height", height,
+		"--disable-smart-width", (char *)url, path, NULL };
+	pid = Spawn(autoAdjust ? adjust : strict);
+	if (pid <= 0) {
 		unlink(path);
 		return NULL;
 	}
@@ -142,7 +163,6 @@ void *CreateImageFromURL(void *owner, const char *url, SIZE size, int32_t autoAd
 		int (*load)(const uint16_t *, void **) =
 			(int (*)(const uint16_t *, void **))Gdiplus("GdipCreateBitmapFromFile");
 		uint16_t wpath[sizeof(path)];
-		size_t i;
 		for (i = 0; i < sizeof(path); i++)
 			wpath[i] = (unsigned char)path[i];
 		if (load != NULL && load(wpath, &bitmap) == 0)
