@@ -8,36 +8,14 @@ using NUnit.Framework;
 namespace CaptureIt.Tests
 {
 	[TestFixture]
-	public class CaptureTests
+	public class CaptureTests : DriverFixture
 	{
-		private PageServer m_Server;
-		private Driver m_Driver;
-
-		[TestFixtureSetUp]
-		public void StartServer()
+		public override void Start()
 		{
-			this.m_Server = new PageServer();
-		}
-
-		[TestFixtureTearDown]
-		public void StopServer()
-		{
-			this.m_Server.Stop();
-		}
-
-		[SetUp]
-		public void Start()
-		{
-			this.m_Driver = new Driver();
+			base.Start();
 			this.m_Driver["txtSavePath"].Text = this.m_Driver.Folder;
 			((CheckBox)this.m_Driver["chkWebAutoAdjust"]).Checked = false;
 			((TabControl)this.m_Driver["tabMain"]).SelectedIndex = 1;
-		}
-
-		[TearDown]
-		public void Close()
-		{
-			this.m_Driver.Close();
 		}
 
 		/// <summary>

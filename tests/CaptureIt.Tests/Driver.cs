@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using NUnit.Framework;
 
 namespace CaptureIt.Tests
 {
@@ -222,6 +223,40 @@ namespace CaptureIt.Tests
 		public void Stop()
 		{
 			this.m_Listener.Stop();
+		}
+	}
+
+	/// <summary>
+	/// A fixture of tests through frmMain: the page server for the fixture, a new main window
+	/// for each test.
+	/// </summary>
+	public abstract class DriverFixture
+	{
+		protected PageServer m_Server;
+		protected Driver m_Driver;
+
+		[TestFixtureSetUp]
+		public void StartServer()
+		{
+			this.m_Server = new PageServer();
+		}
+
+		[TestFixtureTearDown]
+		public void StopServer()
+		{
+			this.m_Server.Stop();
+		}
+
+		[SetUp]
+		public virtual void Start()
+		{
+			this.m_Driver = new Driver();
+		}
+
+		[TearDown]
+		public void Close()
+		{
+			this.m_Driver.Close();
 		}
 	}
 }

@@ -7,35 +7,9 @@ using Taltarix.Win32;
 namespace CaptureIt.Tests
 {
 	[TestFixture]
-	public class MainWindowTests
+	public class MainWindowTests : DriverFixture
 	{
 		private static readonly Color Grey = Color.FromArgb(212, 208, 199);
-		private PageServer m_Server;
-		private Driver m_Driver;
-
-		[TestFixtureSetUp]
-		public void StartServer()
-		{
-			this.m_Server = new PageServer();
-		}
-
-		[TestFixtureTearDown]
-		public void StopServer()
-		{
-			this.m_Server.Stop();
-		}
-
-		[SetUp]
-		public void Start()
-		{
-			this.m_Driver = new Driver();
-		}
-
-		[TearDown]
-		public void Close()
-		{
-			this.m_Driver.Close();
-		}
 
 		private ImageViewer Preview
 		{
