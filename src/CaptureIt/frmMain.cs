@@ -831,6 +831,7 @@ namespace CaptureIt
 			
 			frmViewer tmpfrm = new frmViewer(imvPreview.Image, imvPreview.BackColor);
 			tmpfrm.ShowDialog(this);
+			tmpfrm.Dispose();
 		}
 
 		private void btnCapture_Click(object sender, System.EventArgs e)
@@ -1201,12 +1202,13 @@ namespace CaptureIt
             // Make sure the save directory exists:
 			try
 			{
-				// A failure to create the folder ends the capture silently, before any controls
-				// are locked.
+				// A failure to create the folder ends the capture with a message, before any
+				// controls are locked.
 				if(!Directory.Exists(tmppathstr)) Directory.CreateDirectory(tmppathstr);
 			}
-			catch
+			catch(Exception e)
 			{
+				MessageBox.Show(this, e.Message, "CaptureIt", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 		
@@ -1264,11 +1266,12 @@ namespace CaptureIt
 				if(CheckPath(tmpthumbdir) == null) return;
 				try
 				{
-					// A failure to create the folder ends the capture silently.
+					// A failure to create the folder ends the capture with a message.
 					if(!Directory.Exists(tmpthumbdir)) Directory.CreateDirectory(tmpthumbdir);
 				}
-				catch
+				catch(Exception e)
 				{
+					MessageBox.Show(this, e.Message, "CaptureIt", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 			}
@@ -1323,6 +1326,8 @@ namespace CaptureIt
 			// Update web page preview:
 			DoPreview();
 
+			// A stop requested by a close during a preview is not carried into this capture.
+			m_StopCapture = false;
 			m_DownloadingCapture = true;
 
 			// Configure output window for capturing...
@@ -1519,6 +1524,8 @@ namespace CaptureIt
 							if(CaptureItLib.SaveImage(tmpscaleimg, tmpthumbpath, tmpformat)) tmpsavestate = true;
 							if(CaptureItLib.SaveImage(tmploadimg, tmpfile, tmpformat)) tmpsavestate = true;
 						}
+						if(tmpscaleimg != null) tmpscaleimg.Dispose();
+						if(tmploadimg != null) tmploadimg.Dispose();
 					}
 					else
 					{
@@ -1532,9 +1539,9 @@ namespace CaptureIt
 						}
 					}
 				}
-				catch(NullReferenceException ex)
+				catch(Exception ex)
 				{
-					// Only a NullReferenceException ends the run here and is logged.
+					// Any error while capturing or saving ends the run here and is logged.
 					tmplog.WriteLine("*** [" + DateTime.Now.ToString() + "] Capture stopped due to an internal error:");
 					tmplog.WriteLine(ex.ToString());
 					TmpKeepLooping = false;
@@ -1659,8 +1666,8 @@ namespace CaptureIt
 				lstURLs.Items.Add(buf);
 				
 			}
-			// Capture is enabled even when the file had no lines.
-			btnCapture.Enabled = true;
+			// Capture is enabled only when the file had lines.
+			btnCapture.Enabled = (lstURLs.Items.Count > 0);
 			
 			sr.Close();
 			return;
@@ -1699,7 +1706,7 @@ namespace CaptureIt
 				// the caller to abort.
 				return Path.GetFullPath(path + "\\");
 			}
-			catch(ArgumentException e)
+			catch(Exception e)
 			{
 				MessageBox.Show(this, e.Message, "CaptureIt", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return null;
@@ -1716,7 +1723,7 @@ namespace CaptureIt
 				txtPathBox.SelectionStart = txtPathBox.Text.Length;
 				return true;
 			}
-			catch(ArgumentException e)
+			catch(Exception e)
 			{
 				MessageBox.Show(this, e.Message, "CaptureIt", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				txtPathBox.SelectionStart = txtPathBox.Text.Length;

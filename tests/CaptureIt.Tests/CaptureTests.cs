@@ -98,6 +98,12 @@ namespace CaptureIt.Tests
 			Assert.AreEqual(new Size(800, 600), this.SizeOf(Path.Combine(this.m_Driver.Folder, this.Renamed("a.html", ".bmp"))));
 			Assert.AreEqual(new Size(40, 30), this.SizeOf(Path.Combine(tmpsub, this.Renamed("a.html", ".bmp"))));
 			StringAssert.Contains("Captured: ", tmplog);
+
+			this.m_Driver["txtThumbWidth"].Text = "0";
+			tmplog = this.m_Driver.Capture();
+			StringAssert.Contains("Capture stopped due to an internal error", tmplog);
+			Assert.AreEqual(">> CAPTURE IT!", this.m_Driver["btnCapture"].Text);
+			Assert.IsFalse((bool)this.m_Driver.Field("m_DownloadingCapture"));
 		}
 
 		[Test]

@@ -42,6 +42,10 @@ namespace CaptureIt.Tests
 			this.m_Driver.LoadList("http://a.example/", "http://b.example/", "http://c.example/", "http://d.example/");
 			Assert.AreEqual(3, tmplist.Items.Count);
 			StringAssert.Contains("Only the first three (3) links", (string)this.m_Driver.Messages[0]);
+
+			this.m_Driver.LoadList();
+			Assert.AreEqual(0, tmplist.Items.Count);
+			Assert.IsFalse(this.m_Driver["btnCapture"].Enabled, "an empty list can be captured");
 		}
 
 		[Test]
