@@ -113,9 +113,17 @@ namespace CaptureIt
             Image1.Dispose();
             Image1 = null;
 
-            bool bRc = CaptureItLib.SaveImage(NewImage, DestFilename, format, encoderParams);
-            NewImage.Dispose();
-            NewImage = null;
+            bool bRc;
+            try
+            {
+                bRc = CaptureItLib.SaveImage(NewImage, DestFilename, format, encoderParams);
+            }
+            finally
+            {
+                // Released even when the save throws.
+                NewImage.Dispose();
+                NewImage = null;
+            }
 
             return bRc;
         }
@@ -146,10 +154,16 @@ namespace CaptureIt
             if (image == null)
                 return false;
 
-            bool bRc = CaptureItLib.SaveImage(image, DestFilename, format, encoderParams);
-
-            image.Dispose();
-            image = null;
+            bool bRc;
+            try
+            {
+                bRc = CaptureItLib.SaveImage(image, DestFilename, format, encoderParams);
+            }
+            finally
+            {
+                image.Dispose();
+                image = null;
+            }
             return bRc;
 	    }
 
