@@ -116,6 +116,10 @@ namespace CaptureIt.Tests
 		{
 			this.Show(500, 400, ContentAlignment.TopLeft);
 
+			Assert.IsFalse(this.m_Viewer.OffsetImageX(20, true));
+			Assert.IsTrue(this.m_Viewer.OffsetImageX(-20, true), "a sticky move away from the edge");
+			Assert.IsTrue(this.m_Viewer.OffsetImageY(-20, true));
+			Assert.AreEqual(new Point(-20, -20), this.Picture.Location);
 			Assert.IsTrue(this.m_Viewer.MoveImageX(-5000));
 			Assert.AreEqual(183 - 500, this.Picture.Left);
 			Assert.IsFalse(this.m_Viewer.MoveImageX(-6000));

@@ -462,8 +462,9 @@ namespace Taltarix.Win32
 		{
 			if(this.m_HScrollBar == true)
 			{
+				// A sticky move stops at the edge the image sits at, but may move away from it.
 				if(Sticky == true)
-					if(this.picImage.Left == 0 || this.picImage.Left == this.m_LastSize.Width - this.picImage.Width)
+					if((this.picImage.Left == 0 && ix > 0) || (this.picImage.Left == this.m_LastSize.Width - this.picImage.Width && ix < 0))
 						return false;
 			}
 
@@ -493,7 +494,7 @@ namespace Taltarix.Win32
 			if(this.m_VScrollBar == true)
 			{
 				if(Sticky == true)
-					if(this.picImage.Top == 0 || this.picImage.Top == this.m_LastSize.Height - this.picImage.Height)
+					if((this.picImage.Top == 0 && iy > 0) || (this.picImage.Top == this.m_LastSize.Height - this.picImage.Height && iy < 0))
 						return false;
 			}
 
