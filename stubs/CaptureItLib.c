@@ -2,9 +2,8 @@
  * CaptureItLib.c: a stand-in for the maker's native page renderer CaptureItLib.dll, which is
  * Windows-only and can't be had here. It is not the renderer: it hands the drawing of a page to
  * Debian's wkhtmltoimage and gives the result back as the bitmap handle that CaptureItLib
- * (CaptureIt_1.0.1691.31090_callgraph.cs) expects. Built by CaptureIt.csproj into
- * libCaptureItLib.so beside CaptureIt.exe; App.config maps CaptureItLib.dll and gdi32's
- * DeleteObject to it.
+ * (src/CaptureIt/CaptureItLib.cs) expects. Built by CaptureIt.csproj into libCaptureItLib.so
+ * beside CaptureIt.exe; App.config maps CaptureItLib.dll and gdi32's DeleteObject to it.
  *
  * Under Mono an HBITMAP is a GDI+ bitmap (Image.FromHbitmap clones it), so the page is loaded
  * with libgdiplus. While wkhtmltoimage runs, the program's message loop keeps running through

@@ -1,7 +1,7 @@
 // FolderNameEditor.cs: a stand-in for System.Design's FolderNameEditor, whose nested FolderBrowser
 // Mono leaves unimplemented (its ShowDialog throws NotImplementedException). It holds only what
-// DirBrowser (CaptureIt_1.0.1691.31090_callgraph.cs) calls, and shows Windows Forms' own
-// FolderBrowserDialog. CaptureIt.csproj builds it in place of System.Design outside Windows.
+// DirBrowser (src/CaptureIt/CaptureItLib.cs) calls, and shows Windows Forms' own FolderBrowserDialog.
+// CaptureIt.csproj builds it in place of System.Design outside Windows.
 using System;
 
 namespace System.Windows.Forms.Design
