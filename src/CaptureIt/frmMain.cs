@@ -241,8 +241,8 @@ namespace CaptureIt
 			this.picGlobe.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this.picGlobe.TabIndex = 3;
 			this.picGlobe.TabStop = false;
-			this.picGlobe.MouseEnter += new System.EventHandler(this.btnLogo_Move);
-			this.picGlobe.MouseUp += new System.Windows.Forms.MouseEventHandler(this.tabMain_Resize);
+			this.picGlobe.MouseEnter += new System.EventHandler(this.picGlobe_MouseEnter);
+			this.picGlobe.MouseUp += new System.Windows.Forms.MouseEventHandler(this.picGlobe_MouseUp);
 			// 
 			// gpbURLs
 			// 
@@ -896,7 +896,7 @@ namespace CaptureIt
 			CheckPath((TextBox)sender);
 		}
 
-		private void btnLogo_Move(object sender, System.EventArgs e)
+		private void picGlobe_MouseEnter(object sender, System.EventArgs e)
 		{
 			// Restores the title when the mouse enters the picture.
 			this.Text = "Capture It";
@@ -922,7 +922,7 @@ namespace CaptureIt
 			br = null;
 		}
 		
-		private void tabMain_Resize(object sender, MouseEventArgs e)
+		private void picGlobe_MouseUp(object sender, MouseEventArgs e)
 		{
 			if(m_DownloadingCapture) return;
 			
