@@ -104,10 +104,9 @@ namespace CaptureIt
             if (Image1 == null)
                 return false;
 
-            Size NewSize = new Size(DestSize.Width, DestSize.Height);
             // Scales the whole capture to exactly DestSize; the aspect ratio is not kept, so a
             // 1024x768 capture saved at 200x200 is stretched to a square.
-            Image NewImage = new Bitmap(Image1, NewSize);
+            Image NewImage = new Bitmap(Image1, DestSize);
             // The full-size capture is released as soon as the scaled copy exists, so only one
             // large bitmap stays alive during the save.
             Image1.Dispose();

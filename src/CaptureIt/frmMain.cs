@@ -827,7 +827,7 @@ namespace CaptureIt
 		private void imvPreview_DoubleClick(object sender, System.EventArgs e)
 		{
 			// The logo and busy placeholders are not opened in the viewer, only a downloaded page.
-			if(imvPreview.Image == null || imvPreview.Image == (Image)m_LogoImage || imvPreview.Image == (Image)m_BusyImage) return;
+			if(imvPreview.Image == null || imvPreview.Image == m_LogoImage || imvPreview.Image == m_BusyImage) return;
 			
 			frmViewer tmpfrm = new frmViewer(imvPreview.Image, imvPreview.BackColor);
 			tmpfrm.ShowDialog(this);
@@ -904,7 +904,7 @@ namespace CaptureIt
 
 		private void cmbImageFormat_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			tkbCompression.Enabled = FormatIndexHasQuality((int)cmbImageFormat.SelectedIndex);
+			tkbCompression.Enabled = FormatIndexHasQuality(cmbImageFormat.SelectedIndex);
 			lblNone.Enabled = tkbCompression.Enabled;
 			lblFull.Enabled = tkbCompression.Enabled;
 		}
@@ -1502,11 +1502,10 @@ namespace CaptureIt
 					{
 						// Grab a screenshot of the page:
 						Image tmploadimg = CaptureItLib.CreateImageFromURL(this, URLTmp, tmpsiz, tmpAutoSize);
-						Size tmpresizesz = new Size(tmpthumbsiz.Width, tmpthumbsiz.Height);
 						Image tmpscaleimg;
 						if(tmploadimg != null)
 						{
-							tmpscaleimg = new Bitmap(tmploadimg, tmpresizesz);
+							tmpscaleimg = new Bitmap(tmploadimg, tmpthumbsiz);
 						}
 						else
 						{
