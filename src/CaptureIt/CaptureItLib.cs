@@ -100,17 +100,17 @@ namespace CaptureIt
             if (DestSize.Width <= 0 || DestSize.Height <= 0)
                 return false;
 
-            Image Image1 = CreateImageFromURL(Owner, SrcFilename, SrcSize, AutoAdjustSize);
-            if (Image1 == null)
+            Image SrcImage = CreateImageFromURL(Owner, SrcFilename, SrcSize, AutoAdjustSize);
+            if (SrcImage == null)
                 return false;
 
             // Scales the whole capture to exactly DestSize; the aspect ratio is not kept, so a
             // 1024x768 capture saved at 200x200 is stretched to a square.
-            Image NewImage = new Bitmap(Image1, DestSize);
+            Image NewImage = new Bitmap(SrcImage, DestSize);
             // The full-size capture is released as soon as the scaled copy exists, so only one
             // large bitmap stays alive during the save.
-            Image1.Dispose();
-            Image1 = null;
+            SrcImage.Dispose();
+            SrcImage = null;
 
             bool bRc;
             try
